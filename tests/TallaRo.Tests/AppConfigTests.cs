@@ -1,0 +1,48 @@
+using System.Windows.Forms;
+using Xunit;
+
+namespace TallaRo.Tests
+{
+    public class AppConfigTests
+    {
+        static AppConfig Read(string body)
+        {
+            Files.WriteConfig(body);
+            AppConfig config = new AppConfig();
+            config.ReadInfo(Application.StartupPath);
+            return config;
+        }
+
+        [Fact]
+        public void AttributesAreTakenByPositionNotByName()
+        {
+            AppConfig config = Read("<ApiInfo token='t' tank='k' total='o' sale='s' /><TimeOutInfor b='200' a='100' />");
+            Assert.Equal(new[] { "t", "k", "o", "s" }, new[] { config.strApiPumpSaleLog, config.strApiPumpTotalLog, config.strApiTankLog, config.strApiToken });
+            Assert.Equal("200", config.strPostTimeOut);
+            Assert.Equal("100", config.strTimePerSend);
+        }
+
+        [Fact]
+        public void GaldevioFourthAttributeIsOptional()
+        {
+            AppConfig config = Read("<GaldevioInfo ip='h' port='1' key='k' type='x' />");
+            Assert.Equal("x", config.strTypeLoadConfig);
+            Assert.Equal("k", config.strAuthKey);
+            config = Read("<GaldevioInfo ip='h' port='2' key='k' />");
+            config.strTypeLoadConfig = "kept";
+            config.ReadInfo(Application.StartupPath);
+            Assert.Equal("2", config.strGaldevioPort);
+            Assert.Equal("kept", config.strTypeLoadConfig);
+        }
+
+        [Fact]
+        public void ShortElementEndsTheWholeRead()
+        {
+            AppConfig config = Read("<ServerInfo uri='first' /><HaveLogPermit tcp='1' /><SecretKeyInfo key='never' />");
+            Assert.Equal("first", config.strUri);
+            Assert.Equal("1", config.strHaveTcpLogPermit);
+            Assert.Null(config.strHaveHttpLogPermit);
+            Assert.Null(config.strSecretKey);
+        }
+    }
+}
