@@ -28,11 +28,10 @@ namespace TallaRo.Tests
             AppConfig config = Read("<GaldevioInfo ip='h' port='1' key='k' type='x' />");
             Assert.Equal("x", config.strTypeLoadConfig);
             Assert.Equal("k", config.strAuthKey);
-            config = Read("<GaldevioInfo ip='h' port='2' key='k' />");
-            config.strTypeLoadConfig = "kept";
+            Files.WriteConfig("<GaldevioInfo ip='h' port='2' key='k' />");
             config.ReadInfo(Application.StartupPath);
             Assert.Equal("2", config.strGaldevioPort);
-            Assert.Equal("kept", config.strTypeLoadConfig);
+            Assert.Equal("x", config.strTypeLoadConfig);
         }
 
         [Fact]
