@@ -28,8 +28,8 @@ namespace AAC_AMC
         #endregion
 
         /// <summary>
-        /// Reads Config.xml beside the executable. A missing or unreadable number throws, so the
-        /// service fails to start.
+        /// Reads Config.xml beside the executable. A short element, malformed XML or a missing or
+        /// unreadable number throws, so the service fails to start.
         /// </summary>
         public void StartSvc()
         {

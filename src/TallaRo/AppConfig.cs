@@ -99,8 +99,8 @@ namespace TallaRo
             {
                 XmlTextReader xmlReader = new XmlTextReader(path + @"\Config.xml");
                 xmlReader.XmlResolver = null;
-                // GetAttribute with an index past AttributeCount throws. The empty catch then ends
-                // the whole read, so elements after a short one are left unread.
+                // GetAttribute with an index past AttributeCount throws, as Read does on malformed
+                // XML. The file is closed and the exception reaches the caller.
                 try
                 {
                     while (xmlReader.Read())
@@ -229,10 +229,10 @@ namespace TallaRo
                             #endregion
                         }
                     }
-                    xmlReader.Close();
                 }
-                catch
+                finally
                 {
+                    xmlReader.Close();
                 }
             }
         }

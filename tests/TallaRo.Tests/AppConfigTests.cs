@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using Xunit;
 
@@ -35,13 +36,9 @@ namespace TallaRo.Tests
         }
 
         [Fact]
-        public void ShortElementEndsTheWholeRead()
+        public void ShortElementThrowsToTheCaller()
         {
-            AppConfig config = Read("<ServerInfo uri='first' /><HaveLogPermit tcp='1' /><SecretKeyInfo key='never' />");
-            Assert.Equal("first", config.strUri);
-            Assert.Equal("1", config.strHaveTcpLogPermit);
-            Assert.Null(config.strHaveHttpLogPermit);
-            Assert.Null(config.strSecretKey);
+            Assert.Throws<ArgumentOutOfRangeException>(() => Read("<ServerInfo uri='first' /><HaveLogPermit tcp='1' /><SecretKeyInfo key='never' />"));
         }
     }
 }

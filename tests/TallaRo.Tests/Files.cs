@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Windows.Forms;
 using Xunit;
@@ -14,10 +13,6 @@ namespace TallaRo.Tests
 
         public static void WriteConfig(string body)
         {
-            // ReadInfo leaves Config.xml open when a short element ends the read; the finalizer
-            // closes it.
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
             File.WriteAllText(Path.Combine(Application.StartupPath, "Config.xml"), "<Config>" + body + "</Config>");
         }
 
