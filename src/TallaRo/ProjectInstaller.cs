@@ -10,7 +10,7 @@ namespace TallaRo
    [RunInstaller(true)]
     public class ProjectInstaller : Installer
     {
-        private ServiceProcessInstaller LanraZoProjectInstaller;
+        private ServiceProcessInstaller LanraZoProcessInstaller;
         private ServiceInstaller TallaRoInstaller;
         private IContainer components = null;
 
@@ -29,17 +29,17 @@ namespace TallaRo
 
         private void InitializeComponent()
         {
-            LanraZoProjectInstaller = new ServiceProcessInstaller();
+            LanraZoProcessInstaller = new ServiceProcessInstaller();
             TallaRoInstaller = new ServiceInstaller();
-            LanraZoProjectInstaller.Account = ServiceAccount.LocalSystem;
-            LanraZoProjectInstaller.Password = null;
-            LanraZoProjectInstaller.Username = null;
+            LanraZoProcessInstaller.Account = ServiceAccount.LocalSystem;
+            LanraZoProcessInstaller.Password = null;
+            LanraZoProcessInstaller.Username = null;
             TallaRoInstaller.Description = "LanraZo Svc";
             TallaRoInstaller.DisplayName = "LanraZo";
             TallaRoInstaller.ServiceName = "LanraZo";
             TallaRoInstaller.StartType = ServiceStartMode.Automatic;
             TallaRoInstaller.AfterInstall += new InstallEventHandler(ServiceInstaller_AfterInstall);
-            Installers.AddRange(new Installer[] { LanraZoProjectInstaller, TallaRoInstaller });
+            Installers.AddRange(new Installer[] { LanraZoProcessInstaller, TallaRoInstaller });
         }
 
         /// <summary>
