@@ -17,9 +17,9 @@ namespace TallaRo
         string PrevTotalLog;
         string PrevTankLog;
         long maxsize;
-        private readonly object _lock = new object();
-        private readonly object _lock1 = new object();
-        private readonly object _lock2 = new object();
+        private readonly object _unitLogLock = new object();
+        private readonly object _totalLogLock = new object();
+        private readonly object _tankLogLock = new object();
         /// <summary>
         /// These fields are static and shared by all instances. Every constructor call sets them
         /// again to the same paths.
@@ -102,7 +102,7 @@ namespace TallaRo
             {
                 // Each kind of log has its own lock, so unit, total and tank writes do not wait on
                 // each other.
-                lock (_lock)
+                lock (_unitLogLock)
                 {
                     // If LogData is missing, the record is dropped. The directory is never created
                     // here.
@@ -110,13 +110,13 @@ namespace TallaRo
                     {
                         PrevUnitLog = Description;
                         // The true argument appends, creating the file if it does not exist yet.
-                        StreamWriter wmr = new StreamWriter(fileNameUnitLog, true);
+                        StreamWriter writer = new StreamWriter(fileNameUnitLog, true);
 
 
-                        wmr.Write(Description +";");
+                        writer.Write(Description +";");
 
-                        wmr.Flush();
-                        wmr.Close();
+                        writer.Flush();
+                        writer.Close();
                     }
                 }
             }
@@ -129,15 +129,15 @@ namespace TallaRo
 
             try
             {
-                lock (_lock1)
+                lock (_totalLogLock)
                 {
                     if (Directory.Exists(filePath))
                     {
-                        StreamWriter wmr = new StreamWriter(fileNameTotalLog, true);
-                        wmr.Write(Description + ";");
+                        StreamWriter writer = new StreamWriter(fileNameTotalLog, true);
+                        writer.Write(Description + ";");
 
-                        wmr.Flush();
-                        wmr.Close();
+                        writer.Flush();
+                        writer.Close();
                     }
                 }
             }
@@ -150,15 +150,15 @@ namespace TallaRo
 
             try
             {
-                lock (_lock2)
+                lock (_tankLogLock)
                 {
                     if (Directory.Exists(filePath))
                     {
-                        StreamWriter wmr = new StreamWriter(fileNameTankLog, true);
-                        wmr.Write(Description + ";");
+                        StreamWriter writer = new StreamWriter(fileNameTankLog, true);
+                        writer.Write(Description + ";");
 
-                        wmr.Flush();
-                        wmr.Close();
+                        writer.Flush();
+                        writer.Close();
                     }
                 }
             }
@@ -171,20 +171,20 @@ namespace TallaRo
 
             try
             {
-                // This shares _lock with the unit log, so unit and SQL unit writes run one at a
-                // time, and both set PrevUnitLog.
-                lock (_lock)
+                // This shares _unitLogLock with the unit log, so unit and SQL unit writes run one at
+                // a time, and both set PrevUnitLog.
+                lock (_unitLogLock)
                 {
                     if (Directory.Exists(filePath))
                     {
                         PrevUnitLog = Description;
-                        StreamWriter wmr = new StreamWriter(fileNameSqlUnitLog, true);
+                        StreamWriter writer = new StreamWriter(fileNameSqlUnitLog, true);
 
 
-                        wmr.Write(Description + ";");
+                        writer.Write(Description + ";");
 
-                        wmr.Flush();
-                        wmr.Close();
+                        writer.Flush();
+                        writer.Close();
                     }
                 }
             }

@@ -38,11 +38,11 @@ namespace AppCommon.Log
                     // here.
                     if (Directory.Exists(agasdir))
                     {
-                        StreamWriter wmr = new StreamWriter(fileNameEventLog, true);
-                        wmr.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + Description);
+                        StreamWriter writer = new StreamWriter(fileNameEventLog, true);
+                        writer.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + Description);
 
-                        wmr.Flush();
-                        wmr.Close();
+                        writer.Flush();
+                        writer.Close();
                     }
                 }
             }
